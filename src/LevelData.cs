@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LevelData : MonoBehaviour {
+	public Texture2D image;
+}

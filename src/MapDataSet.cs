@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MapDataSet : MonoBehaviour {
+
+    public int coinsToFinish;
+
+    public NewMapData firstMap;
+
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class MapGate : ScriptableObject {
+
+    public string gateId;
+    public int coins;
+
+}

@@ -1,0 +1,15 @@
+/*
+ * Component whose Start and Update are empty, so it adds no behaviour.
+ */
+using UnityEngine;
+
+public class OneStarUI : MonoBehaviour {
+    
+	void Start () {
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TextureToVertexColor : MonoBehaviour
+{
+
+    public GameObject meshObject;
+}

@@ -102,6 +102,7 @@ public class UIShopPanel : DialogExitImplementation, MonoDialog
                 currentNumber++;
             }          
         }
+        UIIAPs[UIIAPs.Length - 1].SetupElement(activeTabId);
     }
 
     void MonoDialog.cancelAction()

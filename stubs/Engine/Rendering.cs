@@ -7,10 +7,10 @@ namespace UnityEngine
 {
 	public class Shader : Object
 	{
-		// The globals that the scripts set, for the host and the tests to read.
-		public static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
-		public static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
-		public static readonly Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
+		// The globals that the scripts set, kept as data.
+		internal static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
+		internal static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
+		internal static readonly Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
 
 		public static void SetGlobalFloat(string name, float value) { globalFloats[name] = value; }
 

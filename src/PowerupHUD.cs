@@ -114,13 +114,12 @@ public class PowerupHUD : MonoBehaviour
                 showAfterObject();
                 break;
             case POWERUP_TYPE.KEY:
-                // The switch doesn't return here, so after the dialog opens one key is still
-                // subtracted and saved below.
+                // A key opens gates on the map only: here it shows the dialog and spends nothing.
                 DialogManager.instance.showDialogNA();
-                break;
+                return;
         }
 
-        // Reached only after a power-up was activated or a key was clicked.
+        // Reached only after a power-up was activated.
         thisPowerupItem.count--;
         thisPowerupItem.SaveData();
         refreshUI();

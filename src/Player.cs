@@ -211,7 +211,7 @@ public class Player : MonoBehaviour
 				Vector3 dVector = transform.position - coins[i].transform.position;
 				Vector3 nVector = dVector.normalized;
 
-				if (!Physics.Raycast(cTransform.position, nVector, 15, wallLayer))
+				if (!Physics.Raycast(cTransform.position, -nVector, dVector.magnitude, wallLayer))
 				{
 					CoinTile ct = coins[i].transform.parent.GetComponent<CoinTile>();
 					if (ct != null)

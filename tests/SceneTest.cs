@@ -21,6 +21,8 @@ public abstract class SceneTest : IDisposable
 		DialogManager.inAdsMode = false;
 		DialogManager.dialogTime = 0;
 		typeof(FunnyMenu).GetField("funnyMenuShowed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+		typeof(Purchaser).GetField("m_StoreController", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		typeof(Purchaser).GetField("m_StoreExtensionProvider", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 		Example.Scenes.Register();
 	}
 

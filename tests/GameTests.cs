@@ -7,15 +7,6 @@ using Xunit;
 
 public class GameTests : SceneTest
 {
-	static string Run(params string[] commands)
-	{
-		string last = "";
-		foreach (string c in commands) last = Commands.Execute(c);
-		return last;
-	}
-
-	static string Show() { return Commands.Execute("show"); }
-
 	static NewMapData Map(string id, NewMapData from = null)
 	{
 		for (NewMapData m = from ?? Maps.First; m != null; m = m.child_right)

@@ -9,15 +9,6 @@ using Xunit;
 
 public class MapScreenTests : SceneTest
 {
-	static string Run(params string[] commands)
-	{
-		string last = "";
-		foreach (string c in commands) last = Commands.Execute(c);
-		return last;
-	}
-
-	static string Show() { return Commands.Execute("show"); }
-
 	// The app starts: the logo, then the map screen, settled.
 	static void Launch()
 	{

@@ -26,6 +26,16 @@ public abstract class SceneTest : IDisposable
 		Example.Scenes.Register();
 	}
 
+	// Runs the example's typed commands; returns what the last one printed.
+	protected static string Run(params string[] commands)
+	{
+		string last = "";
+		foreach (string c in commands) last = Example.Commands.Execute(c);
+		return last;
+	}
+
+	protected static string Show() { return Example.Commands.Execute("show"); }
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -137,7 +137,7 @@ namespace UnityEngine
 			for (Transform t = transform; !ReferenceEquals(t, null); t = t.parentTransform)
 			{
 				T found = t.gameObject.GetComponent<T>();
-				if (found != null && !found.Equals(null)) return found;
+				if (found != null) return found;
 			}
 			return default(T);
 		}

@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		static int lastId;
 
-		[NonSerialized] internal int instanceId = ++lastId;
+		[NonSerialized] internal int instanceId = NextId();
 		[NonSerialized] internal bool destroyed;
 		[NonSerialized] internal string objectName = "";
 
@@ -17,6 +17,8 @@ namespace UnityEngine
 			get { return this is Component c && !ReferenceEquals(c.owner, null) ? c.owner.objectName : objectName; }
 			set { if (this is Component c && !ReferenceEquals(c.owner, null)) c.owner.objectName = value; else objectName = value; }
 		}
+
+		internal static int NextId() { return ++lastId; }
 
 		public int GetInstanceID() { return instanceId; }
 

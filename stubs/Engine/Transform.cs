@@ -55,7 +55,7 @@ namespace UnityEngine
 			bool wasActive = gameObject.activeInHierarchy;
 			if (!ReferenceEquals(parentTransform, null)) parentTransform.children.Remove(this);
 			else World.RemoveRoot(gameObject);
-			parentTransform = ReferenceEquals(p, null) ? null : p;
+			parentTransform = p;
 			if (!ReferenceEquals(parentTransform, null)) parentTransform.children.Add(this);
 			else World.AddRoot(gameObject);
 			if (worldPositionStays)

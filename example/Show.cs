@@ -50,9 +50,10 @@ namespace Example
 			}
 			foreach (GateItem g in Object.FindObjectsOfType<GateItem>())
 			{
+				TextMesh limit = g.GetComponentInChildren<TextMesh>();
 				sb.AppendLine("gate at " + F(g.transform.position.x) + ": " + (g.unlockedObj.activeSelf ? "open" : Material(g.buttonMeshRenderer))
 					+ (g.lockedIcon.activeSelf ? ", locked" : "") + ", star " + (g.starMesh.gameObject.activeSelf ? Material(g.starMesh) : "-")
-					+ (g.GetComponentInChildren<TextMesh>() != null ? ", limit " + g.GetComponentInChildren<TextMesh>().text : "")
+					+ (limit != null ? ", limit " + limit.text : "")
 					+ ", roads " + Material(g.leftRoadMeshRender) + " " + Material(g.rightRoadMeshRender));
 			}
 			foreach (TreasureItem t in Object.FindObjectsOfType<TreasureItem>())

@@ -91,19 +91,22 @@ namespace Example
 			Engine.Step();
 		}
 
-		// The last made of the active buttons of that name: the one on the top dialog.
+		// The last made of the active buttons of that name (the one on the top dialog), clicked during the next frame.
 		static string Press(string name)
 		{
-			Button button = null;
-			foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+			string result = "";
+			Engine.Step(() =>
 			{
-				if (b.name == name && b.isActiveAndEnabled) button = b;
-			}
-			if (button == null) return "no button " + name;
-			if (!button.interactable) return name + " can't be pressed";
-			button.onClick.Invoke();
-			Engine.Step();
-			return "";
+				Button button = null;
+				foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+				{
+					if (b.name == name && b.isActiveAndEnabled) button = b;
+				}
+				if (button == null) result = "no button " + name;
+				else if (!button.interactable) result = name + " can't be pressed";
+				else button.onClick.Invoke();
+			});
+			return result;
 		}
 
 		static void Key(KeyCode key)

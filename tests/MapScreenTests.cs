@@ -190,6 +190,10 @@ public class MapScreenTests : SceneTest
 		Assert.Contains("text timer: 19 : 59 : 5", Show());
 		Assert.Contains("button watch_ad \"-4 HOURS\": can't press", Show());
 		Assert.InRange(PrefsHelper.timeInSecTillGateOpen(Constants.MAP_WITH_SLOWMO), 20 * 3600 - 10, 20 * 3600);
+		// Within 12 hours of the last ad, a second one is refused, even when pressed as the dialog opens.
+		Run("press close", "wait 0.5", "tapon gate", "press watch_ad", "wait 1");
+		Assert.Contains("button watch_ad \"-4 HOURS\": can't press", Show());
+		Assert.InRange(PrefsHelper.timeInSecTillGateOpen(Constants.MAP_WITH_SLOWMO), 20 * 3600 - 10, 20 * 3600);
 
 		// No key: the shop opens on the key tab over the gate.
 		Run("press key");

@@ -16,6 +16,8 @@ namespace Example
 				string output = Commands.Execute(line);
 				if (output.Length > 0) Console.WriteLine(output);
 			}
+			// The input ended (the player closed the program) or the game quit: the application quits.
+			UnityEngine.Application.Quit();
 		}
 	}
 }

@@ -266,6 +266,14 @@ public class MapScreenTests : SceneTest
 		Run("press rate");
 		Assert.Equal(new[] { "market://details?id=com.telvidex.turnright" }, Engine.OpenedUrls);
 		Assert.DoesNotContain("dialogs", Show());
+		// The answer outlives a quit and a new start.
+		Run("key escape", "press quit");
+		Engine.Reset();
+		Launch();
+		Run("wait 9");
+		Engine.LoadScene(Constants.MapSelectName);
+		Run("wait 0.3");
+		Assert.DoesNotContain("dialogs", Show());
 		Finish(Constants.MAP_RATE_2, 1);
 		Engine.LoadScene(Constants.MapSelectName);
 		Run("wait 0.3");

@@ -61,7 +61,12 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; }
 
-		public static void Quit() { quitRequested = true; }
+		// The engine writes PlayerPrefs to disk as the application quits.
+		public static void Quit()
+		{
+			quitRequested = true;
+			PlayerPrefs.Save();
+		}
 
 		public static void OpenURL(string url)
 		{
@@ -132,7 +137,8 @@ namespace UnityEngine
 
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
 
-		internal static void Forget() { values = new Dictionary<string, JsonElement>(); }
+		// A new start: the values are read again from the file.
+		internal static void Forget() { values = null; }
 	}
 
 	public class YieldInstruction { }

@@ -99,7 +99,8 @@ public class BoxesGenerator
     /// <summary>
     /// Two passes: first over neighbouring columns x and x+1 walking y, then over neighbouring rows
     /// y and y+1 walking x. A run opens at the first cell pair that differs, takes its normal from
-    /// which side is true, and closes at the first equal pair. For example, column 0 true at y =
+    /// which side is true, and closes at the first equal pair, where the pair turns to face the other
+    /// way, or at the grid's end. For example, column 0 true at y =
     /// 1..3 next to a false column 1 gives the run (0,1)-(0,3) facing right.
     /// </summary>
     public CornerDimensions[] getCorners()
@@ -121,16 +122,25 @@ public class BoxesGenerator
             {
                 if (area[x,y] && !area[x + 1, y]) // RIGHT normals
                 {
-                    if (!start.isDefined())
+                    if (!start.isDefined() || normal != Vector2.right)
                     {
+                        // A run facing the other way ends on the previous row.
+                        if (start.isDefined())
+                        {
+                            outCornerList.Add(new CornerDimensions(new BoxDimensions(start, new IntVector2(x, y - 1)), normal));
+                        }
                         start = new IntVector2(x, y);
                         normal = Vector2.right;
                     }
                 }
                 else if (!area[x, y] && area[x + 1, y])// LEFT normals
                 {
-                    if (!start.isDefined())
+                    if (!start.isDefined() || normal != Vector2.left)
                     {
+                        if (start.isDefined())
+                        {
+                            outCornerList.Add(new CornerDimensions(new BoxDimensions(start, new IntVector2(x, y - 1)), normal));
+                        }
                         start = new IntVector2(x, y);
                         normal = Vector2.left;
                     }
@@ -144,6 +154,11 @@ public class BoxesGenerator
 
                     start = new IntVector2();
                 }
+            }
+            // A run that reaches the last row ends there.
+            if (start.isDefined())
+            {
+                outCornerList.Add(new CornerDimensions(new BoxDimensions(start, new IntVector2(x, area.GetLength(1) - 1)), normal));
             }
         }
 
@@ -159,16 +174,24 @@ public class BoxesGenerator
             {
                 if (area[x, y] && !area[x, y + 1]) // UP normals
                 {
-                    if (!start.isDefined())
+                    if (!start.isDefined() || normal != Vector2.up)
                     {
+                        if (start.isDefined())
+                        {
+                            outCornerList.Add(new CornerDimensions(new BoxDimensions(start, new IntVector2(x - 1, y)), normal));
+                        }
                         start = new IntVector2(x, y);
                         normal = Vector2.up;
                     }
                 }
                 else if (!area[x, y] && area[x, y + 1])// DOWN normals
                 {
-                    if (!start.isDefined())
+                    if (!start.isDefined() || normal != Vector2.down)
                     {
+                        if (start.isDefined())
+                        {
+                            outCornerList.Add(new CornerDimensions(new BoxDimensions(start, new IntVector2(x - 1, y)), normal));
+                        }
                         start = new IntVector2(x, y);
                         normal = Vector2.down;
                     }
@@ -179,6 +202,10 @@ public class BoxesGenerator
                     outCornerList.Add(new CornerDimensions(new BoxDimensions(start, end), normal));
                     start = new IntVector2();
                 }
+            }
+            if (start.isDefined())
+            {
+                outCornerList.Add(new CornerDimensions(new BoxDimensions(start, new IntVector2(area.GetLength(0) - 1, y)), normal));
             }
         }
 

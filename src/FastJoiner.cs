@@ -62,6 +62,9 @@ public class FastJoiner {
 		for (int i = 0; i < v.Length; i ++) {
 			v[i] = rotation * v[i];
 		}
+		for (int i = 0; i < n.Length; i ++) {
+			n[i] = rotation * n[i];
+		}
 		if (sidesToRemove != null) {
 			t = removeNoVisibleTriangles(t, n, sidesToRemove);
 			for (int i = v.Length - 1; i > 0; i --) {

@@ -45,7 +45,7 @@ public class MagGenerator : MonoBehaviour {
                 offset.x = j * 1.5f;
 
                 int size = 0;
-                if (i < 2 || i >= COUNT_X-2 || j < 2 || j >= COUNT_Y*2-2) {
+                if (i < 2 || i >= COUNT_X-2 || j < 2 || j >= COUNT_Y-2) {
                     size = (int) Mathf.Floor (Random.value * 3);            
                 }
                 GameObject o = Instantiate(hexes[size],offset + offsetToZero

@@ -106,6 +106,12 @@ public class EditorToolsTests : SceneTest
 			Assert.True(minX >= 6 && maxX <= 14 && minZ >= 2 && maxZ <= 8);
 		}
 		Assert.Equal(44f, area, 3);
+
+		// A turned block's normals turn with its vertices.
+		GameObject tipped = MeshObject("tipped", Quad());
+		tipped.transform.rotation = Quaternion.Euler(0, 0, 90);
+		Vector3[] normals = new FastJoiner(tipped, null, false).getResult().GetComponent<MeshFilter>().sharedMesh.normals;
+		Assert.All(normals, n => Approx.Equal(new Vector3(-1, 0, 0), n));
 	}
 
 	[Fact]
@@ -135,6 +141,12 @@ public class EditorToolsTests : SceneTest
 		// Each box grows as far as it can: the 3 x 2 block, the bottom pair and the right column.
 		Assert.Equal(3, boxes.Length);
 		Assert.True(grid[0, 1], "the caller's grid is left as it was");
+
+		// The edge runs between true and false cells, each with the side it faces: a run that turns
+		// to face the other way ends there, and one that reaches the grid's end is kept.
+		string[] corners = new BoxesGenerator(grid).getCorners().Select(c => c.dimensions + " " + c.normals.x + "," + c.normals.y).ToArray();
+		Assert.Equal(new[] { "(2, 0) - (2, 0) -1,0", "(2, 1) - (2, 2) 1,0", "(3, 2) - (3, 3) -1,0",
+			"(0, 0) - (2, 0) 0,-1", "(3, 0) - (4, 0) 0,1", "(4, 1) - (4, 1) 0,-1", "(0, 2) - (2, 2) 0,1" }, corners);
 	}
 
 	static Mesh Hex()
@@ -198,6 +210,9 @@ public class EditorToolsTests : SceneTest
 			}
 			// The border hexes are raised 0 to 2 at random: level 0 shades those above 0, level 1 those above 1.
 			Assert.True(dark[0] > 0 && dark[0] >= dark[1], "shadow pixels " + dark[0] + ", " + dark[1]);
+			// The last two columns are border too: some of their hexes between the border rows are raised.
+			string[] lastColumns = Enumerable.Range(2, 6).SelectMany(row => new[] { "HEX[8," + row + "]", "HEX[9," + row + "]" }).ToArray();
+			Assert.Contains(hexes, g => lastColumns.Contains(g.name) && g.GetComponent<MeshRenderer>().sharedMaterial.name != "hex0");
 		}
 		finally
 		{

@@ -137,7 +137,7 @@ public class CartPhysics : MonoBehaviour {
 			myRigidbody.velocity = f * farwardMoveSpeed;
 			isOnTheGround();
 			Debug.Log("On the ground F: " + frontDistance + " B: " + backDistance );
-			float arc_f = Mathf.Asin(  Mathf.Abs( backDistance - frontDistance) / 2 );
+			float arc_f = Mathf.Asin( Mathf.Clamp01( Mathf.Abs( backDistance - frontDistance) / 2 ) );
 			if (backDistance > frontDistance) {
 				transform.Rotate(-transform.right * arc_f * Mathf.Rad2Deg, Space.World);
 			} else if (frontDistance > backDistance) {
@@ -171,6 +171,8 @@ public class CartPhysics : MonoBehaviour {
 
 	private bool isOnTheGround() {
 		RaycastHit hit;
+		// A ray that finds no ground within its 5 units reads as that far.
+		frontDistance = backDistance = 5f;
 		if (Physics.Raycast(transform.position + transform.up + transform.forward, -1 * transform.up, out hit , 5f, groundLayerMask) ) {
 			frontDistance = hit.distance;
 		}

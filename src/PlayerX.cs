@@ -68,10 +68,9 @@ public class PlayerX : MonoBehaviour {
         {
             angle = 360 - angle;
         }
-        newJumpPoint = new Vector3[j.jumpPoints.Length];
         for (int i = 0; i < j.jumpPoints.Length; i++)
         {
-            newJumpPoint[i] = Quaternion.Euler(0f, angle, 0f) * j.jumpPoints[i];
+            newJumpPoint[i] = Quaternion.Euler(0f, angle, 0f) * newJumpPoint[i];
         }
     }
 

@@ -39,12 +39,18 @@ public class PrototypeCarTests : SceneTest
 		Approx.Equal(new Vector3(car.position.x, 10, car.position.z - 6), Object.FindObjectOfType<CameraBounds>().transform.position);
 	}
 
-	[Fact]
-	public void PlayerXFollowsTheJumpRampsPoints()
+	// A ramp and the car that meets it head the same way, along z or turned to x.
+	[Theory]
+	[InlineData(0f)]
+	[InlineData(90f)]
+	public void PlayerXFollowsTheJumpRampsPoints(float heading)
 	{
+		Quaternion turn = Quaternion.Euler(0, heading, 0);
 		Transform car = NewPlayerX().transform;
+		car.rotation = turn;
 		GameObject ramp = new GameObject("ramp");
-		ramp.transform.position = new Vector3(0, 0, 3);
+		ramp.transform.position = turn * new Vector3(0, 0, 3);
+		ramp.transform.rotation = turn;
 		ramp.AddComponent<BoxCollider>().isTrigger = true;
 		ramp.AddComponent<jump>().jumpPoints = new[] { Vector3.zero, new Vector3(0, 2, 2), new Vector3(0, 0, 4), new Vector3(0, 0, 5) };
 
@@ -56,10 +62,11 @@ public class PrototypeCarTests : SceneTest
 		}
 
 		// Up to 2 over the ramp, down at its end (3 + 5), then on along the last point's heading.
+		Vector3 along = Quaternion.Inverse(turn) * car.position;
 		Assert.InRange(top, 1.8f, 2f);
-		Assert.InRange(car.position.z, 8.5f, 10f);
-		Approx.Equal(new Vector3(0, 0, car.position.z), car.position);
-		Approx.Equal(Vector3.forward, car.forward);
+		Assert.InRange(along.z, 8.5f, 10f);
+		Approx.Equal(new Vector3(0, 0, along.z), along);
+		Approx.Equal(turn * Vector3.forward, car.forward);
 	}
 
 	static CartPhysics Cart(float height)
@@ -106,5 +113,12 @@ public class PrototypeCarTests : SceneTest
 		Assert.True(cart.position.z > 0, "moved on " + cart.position);
 		Assert.True(cart.forward.y < -0.1f, "nose down " + cart.forward);
 		Assert.Equal(-5f, cart.GetComponent<Rigidbody>().velocity.y, 3);
+
+		// Driven off the ground's edge, a cart tips over it and falls.
+		Transform offEdge = Cart(0.5f).transform;
+		offEdge.position = new Vector3(0, 0.5f, 99);
+		Engine.Run(1f);
+		Assert.True(offEdge.position.y < -1f, "fell off the edge " + offEdge.position);
+		Assert.Equal(0f, offEdge.position.x, 3);
 	}
 }

@@ -8,6 +8,6 @@ public class RandomWall : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
-		transform.GetChild(0).transform.localScale = new Vector3( minScale, minScale + maxScale*Random.value, minScale);
+		transform.GetChild(0).transform.localScale = new Vector3( minScale, minScale + (maxScale - minScale)*Random.value, minScale);
 	}
 }

@@ -124,7 +124,13 @@ public class SceneHelperTests : SceneTest
 		Assert.True(grey.g == grey.r && grey.b == grey.r);
 		Assert.Equal(1f, block.localScale.x);
 		Assert.Equal(1f, block.localScale.z);
-		Assert.InRange(block.localScale.y, 1f, 3f);
+		Assert.InRange(block.localScale.y, 1f, 2f);
+		// The height lies between minScale and maxScale, so with the two alike it is that one.
+		RandomWall even = new GameObject("even wall").AddComponent<RandomWall>();
+		even.minScale = even.maxScale = 1.5f;
+		Transform evenBlock = Child("even block", even.transform, Vector3.zero);
+		Engine.Step();
+		Assert.Equal(1.5f, evenBlock.localScale.y);
 	}
 
 	[Fact]

@@ -128,7 +128,7 @@ namespace Example
 			First = m[Constants.MAP_TUTORIAL];
 		}
 
-		static NewMapData Map(string id, string[] rows, Material ground)
+		public static NewMapData Map(string id, string[] rows, Material ground)
 		{
 			GameObject go = new GameObject(id);
 			Ui.Mesh("GROUND", go.transform, ground);

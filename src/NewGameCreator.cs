@@ -73,6 +73,11 @@ public class NewGameCreator : MonoBehaviour {
         int x = Mathf.RoundToInt(poz.x);
         int y = Mathf.RoundToInt(poz.y);
 
+        if(x < 0 || y < 0 || x >= max1 || y >= max2)
+        {
+            return false;
+        }
+
         bool left = false;
         bool right = false;
 
@@ -156,9 +161,12 @@ public class NewGameCreator : MonoBehaviour {
 
                 if(data.tileData[i].type == TILE_TYPE.WALL_BIG)
                 {
-                    insidePoints [(int)data.tileData[i].position.x, (int)data.tileData[i].position.y-1] = true;
-                    insidePoints [(int)data.tileData[i].position.x+1, (int)data.tileData[i].position.y] = true;
-                    insidePoints [(int)data.tileData[i].position.x+1, (int)data.tileData[i].position.y-1] = true;
+                    // Clamped to the map, the cells of a big wall that lie beyond its edge fall on cells of the same wall.
+                    int right = Mathf.Min((int)data.tileData[i].position.x+1, insidePoints.GetLength(0)-1);
+                    int below = Mathf.Max((int)data.tileData[i].position.y-1, 0);
+                    insidePoints [(int)data.tileData[i].position.x, below] = true;
+                    insidePoints [right, (int)data.tileData[i].position.y] = true;
+                    insidePoints [right, below] = true;
                 }
                 insidePoints [(int)data.tileData[i].position.x, (int)data.tileData[i].position.y] = true;
             }
@@ -214,35 +222,35 @@ public class NewGameCreator : MonoBehaviour {
 
                 int mask = 0;
 
-                if(waterPoz[i,j + 1]== null)
+                if(waterAt(i, j + 1)== null)
                 {
                    mask |= 1;
                 }
-                if(waterPoz[i,j - 1]== null)
+                if(waterAt(i, j - 1)== null)
                 {
                    mask |= 2;
                 }
-                if(waterPoz[i - 1,j]== null)
+                if(waterAt(i - 1, j)== null)
                 {
                    mask |= 4;
                 }
-                if(waterPoz[i + 1,j]== null)
+                if(waterAt(i + 1, j)== null)
                 {
                    mask |= 8;
                 }
-                if(waterPoz[i + 1,j]!=null && waterPoz[i, j+1] != null && waterPoz[i+1, j+1] == null)
+                if(waterAt(i + 1, j)!=null && waterAt(i, j+1) != null && waterAt(i+1, j+1) == null)
                 {
                     mask |= 32;
                 }
-                if(waterPoz[i -1,j]!=null && waterPoz[i, j-1] != null && waterPoz[i-1, j-1] == null)
+                if(waterAt(i -1, j)!=null && waterAt(i, j-1) != null && waterAt(i-1, j-1) == null)
                 {
                     mask |= 64;
                 }
-                if(waterPoz[i + 1,j]!=null && waterPoz[i, j-1] != null && waterPoz[i+1, j-1] == null)
+                if(waterAt(i + 1, j)!=null && waterAt(i, j-1) != null && waterAt(i+1, j-1) == null)
                 {
                     mask |= 128;
                 }
-                if(waterPoz[i - 1,j]!=null && waterPoz[i, j+1] != null && waterPoz[i-1, j+1] == null)
+                if(waterAt(i - 1, j)!=null && waterAt(i, j+1) != null && waterAt(i-1, j+1) == null)
                 {
                     mask |= 16;
                 }
@@ -252,6 +260,16 @@ public class NewGameCreator : MonoBehaviour {
             }
 
         }
+    }
+
+    // Beyond the grid's edge there is no water.
+    GameObject waterAt(int x, int y)
+    {
+        if(x < 0 || y < 0 || x >= waterPoz.GetLength(0) || y >= waterPoz.GetLength(1))
+        {
+            return null;
+        }
+        return waterPoz[x, y];
     }
 
     public void loadEditedLevel()
@@ -298,6 +316,6 @@ public class NewGameCreator : MonoBehaviour {
     public static Vector2 ObjectToAreaPoz(Vector3 poz, float areaX , float areaY)
     {
         //mesh shifted by 2 in both coords
-        return new Vector2((poz.x  + areaX) / 2f, (poz.z + areaY) / 2f);
+        return new Vector2((poz.x - 1f + areaX) / 2f, (poz.z - 1f + areaY) / 2f);
     }
 }

@@ -334,13 +334,36 @@ public class GameTests : SceneTest
 	[Fact]
 	public void LeavingTheMapEndsTheRun()
 	{
+		// The car's row has a gap in the wall: past the coin, its last tile, the car is out of the map.
 		Load(Constants.MAP_3);
 		Player car = Go();
-		Run("wait 0.6");
-		Assert.True(car.transform.position.x > 5f, "the car drove past the walls");
 		Run("wait 0.2");
+		Assert.Equal(1, GameSystem.instance.collectedCoins);
+		Assert.True(car != null, "on the coin's tile the car is still in");
+		Run("wait 0.1");
 		Assert.True(car == null, "out through the gap, the run ends");
 		Assert.True(Active("explosion"));
-		Assert.Equal(1, GameSystem.instance.collectedCoins);
+	}
+
+	[Fact]
+	public void AMapWithWaterAndBigWallsOnItsEdgesLoadsAndKnowsItsInside()
+	{
+		NewMapData edges;
+		using (Engine.BuildPrefabs())
+		{
+			edges = Maps.Map("EDGES", new[] {
+				"~~..B",
+				"~>...",
+				".....",
+				"..B.." }, new Material { name = "ground" });
+		}
+		SceneParams.currentMap = edges;
+		Engine.LoadScene(Constants.GameSceneName);
+		Engine.Step();
+		Assert.Empty(Engine.Errors);
+		Assert.Equal(edges.tileData.Length, Object.FindObjectsOfType<NewTile>().Length);
+		// The start tile is inside the map (a tile in its row and column); beyond the map's edge is outside.
+		Assert.True(GameSystem.instance.isCarInMap(NewGameCreator.AreaPozToObject(new Vector2(1, 2), 5, 4)));
+		Assert.False(GameSystem.instance.isCarInMap(NewGameCreator.AreaPozToObject(new Vector2(7, 2), 5, 4)));
 	}
 }

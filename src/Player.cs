@@ -113,6 +113,7 @@ public class Player : MonoBehaviour
 			if ((1 << colliders[i].gameObject.layer & waterLayer) != 0)
 			{
 				doGameOver(true);
+				break;
 			}
 			else if ((1 << colliders[i].gameObject.layer & wallLayer) != 0)
 			{
@@ -139,6 +140,7 @@ public class Player : MonoBehaviour
 				isAlive = false;
 				Destroy(gameObject);
 				GameSystem.instance.GameWin();
+				break;
 			}
 			else if ((1 << colliders[i].gameObject.layer & coinLayer) != 0)
 			{
@@ -280,7 +282,7 @@ public class Player : MonoBehaviour
 	{
 		do {
 			cTransform.position -= Time.deltaTime * Vector3.up * moveSpeedMax * 0.5f;
-			cTransform.Translate(0, 0, 0.5f * moveSpeedMax * Time.fixedDeltaTime);
+			cTransform.Translate(0, 0, 0.5f * moveSpeedMax * Time.deltaTime);
 			yield return null;
 		} while (transform.position.y > -2);
 		
@@ -634,6 +636,17 @@ public class Player : MonoBehaviour
 		return 1 - (1 - t) * (1 - t);
 	}
 
+	// The latest jump's trail, which easyJumpCorutine destroys 2 s after landing unless the car is destroyed first.
+	private GameObject jumpTrail;
+
+	void OnDestroy()
+	{
+		if (jumpTrail != null)
+		{
+			Destroy(jumpTrail);
+		}
+	}
+
 	IEnumerator easyJumpCorutine(Vector3[] points, Vector3 startPoint)
 	{
 		inJump = true;
@@ -641,7 +654,7 @@ public class Player : MonoBehaviour
 		float t = 0;
 		removeSkid();
 		shadowObj.SetActive(false);
-		GameObject tInst = Instantiate(trails);
+		GameObject tInst = jumpTrail = Instantiate(trails);
 		tInst.transform.position = transform.position;
 		tInst.transform.rotation = transform.rotation;
 		Vector3 oldPoint = Vector3.zero;
@@ -652,7 +665,7 @@ public class Player : MonoBehaviour
 		playerAudio.skidVolume = 0;
 		do
 		{
-			Mathf.Clamp(playerAudio.pitch - Time.fixedDeltaTime, pitchMin, pitchMax);
+			playerAudio.pitch = Mathf.Clamp(playerAudio.pitch - Time.fixedDeltaTime, pitchMin, pitchMax);
 			newPoint = lerpArray(points, jumpLerp(t / tMax), len);
 
 			Vector3 floatForward = transform.forward;

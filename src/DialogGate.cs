@@ -83,7 +83,12 @@ public class DialogGate : DialogExitImplementation, MonoDialog
         while (timeDiff.TotalSeconds > 0);
 
         // Reached once the remaining time is zero or less, after one last display of "00 : 00 :
-        // 00".
+        // 00". ExitDialog closes the top dialog, so a dialog stacked above this one (the shop that
+        // doUnlock opens) is waited out first.
+        while (transform.GetSiblingIndex() < transform.parent.childCount - 1)
+        {
+            yield return null;
+        }
         ExitDialog();
     }
 

@@ -37,7 +37,7 @@ public class FunnyMenu : MonoBehaviour {
                     if (one.type != LightType.Point) continue; //skip directional lights
 
                     Vector2 lightPosition = new Vector2(one.transform.position.x, one.transform.position.z);
-                    float distance = Mathf.Min(Vector2.Distance(new Vector2(i - 15, j - 10), lightPosition) / one.range, 1f);
+                    float distance = Mathf.Min(Vector2.Distance(new Vector2(i - 15 + position.x, j - 10 + position.z), lightPosition) / one.range, 1f);
                     float val = (Mathf.Cos(Mathf.PI * distance) + 1) / 2;
                     pixelColor.r += one.color.r * val;
                     pixelColor.g += one.color.g * val;

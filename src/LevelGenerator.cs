@@ -40,6 +40,7 @@ public class LevelGenerator : MonoBehaviour
                 i -= 1;
                     DestroyImmediate(mapRoot.GetChild(0).gameObject);
             }
+            DestroyImmediate(mapRoot.gameObject);
         }
 
         if(mapTemp) {
@@ -48,6 +49,7 @@ public class LevelGenerator : MonoBehaviour
                 i -= 1;
                     DestroyImmediate(mapTemp.GetChild(0).gameObject);
             }
+            DestroyImmediate(mapTemp.gameObject);
         }
 
     }

@@ -124,7 +124,10 @@ public class PowerupHUD : MonoBehaviour
         thisPowerupItem.SaveData();
         refreshUI();
 
-        GameSystem.instance.hideTutorial();
+        if (GameSystem.instance != null)
+        {
+            GameSystem.instance.hideTutorial();
+        }
 
         // Firebase.
         Firebase.Analytics.FirebaseAnalytics.LogEvent("POWERUP_USE", type.ToString(), 1);

@@ -69,6 +69,10 @@ public class UIShopPanel : DialogExitImplementation, MonoDialog
         else
         {
             GetComponent<UITabManager>().changeUI(tabID);
+            for (int i = 0; i < hideInNoChange.Length; i++)
+            {
+                hideInNoChange[i].SetActive(true);
+            }
             for (int i = 0; i < showInNoChange.Length; i++)
             {
                 showInNoChange[i].SetActive(false);

@@ -146,6 +146,8 @@ namespace UnityEngine
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
 
 		public static void ReleaseTemporary(RenderTexture temp) { }
+
+		public void Release() { }
 	}
 
 	public static class Graphics

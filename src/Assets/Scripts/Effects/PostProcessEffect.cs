@@ -42,6 +42,11 @@ namespace Assets.Scripts.Effects
 
 
         }
+        void OnDestroy()
+        {
+            renderTextureIn.Release();
+        }
+
         // Postprocess the image
         void OnPostRender()
         {

@@ -100,8 +100,8 @@ public class BoxesGenerator
     /// Two passes: first over neighbouring columns x and x+1 walking y, then over neighbouring rows
     /// y and y+1 walking x. A run opens at the first cell pair that differs, takes its normal from
     /// which side is true, and closes at the first equal pair, where the pair turns to face the other
-    /// way, or at the grid's end. For example, column 0 true at y =
-    /// 1..3 next to a false column 1 gives the run (0,1)-(0,3) facing right.
+    /// way, or at the grid's end. For example, column 0 true at y = 1..3 next to a false column 1
+    /// gives the run (0,1)-(0,3) facing right.
     /// </summary>
     public CornerDimensions[] getCorners()
     {

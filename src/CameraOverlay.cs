@@ -36,7 +36,7 @@ public class CameraOverlay : MonoBehaviour
         {
             if (GetComponent<Camera>().orthographic) // if camera is orthographic, go simple route
             {
-                float screenRatio = (float)Screen.width / (float)Screen.height;
+                float screenRatio = (float)Screen.width / Screen.height;
                 float targetRatio = GetComponent<Camera>().orthographicSize * 2;
                 Vector3 quadLocalScale = new Vector3(targetRatio * screenRatio, targetRatio, 0);               
                 foreach (Transform quad in quads)

@@ -19,7 +19,7 @@ public class CameraOverlayPasive : MonoBehaviour
         {
             if (thisCamera.orthographic) // if camera is orthographic, go simple route
             {
-                float screenRatio = (float)Screen.width / (float)Screen.height;
+                float screenRatio = (float)Screen.width / Screen.height;
                 float targetRatio = thisCamera.orthographicSize*2;
                 Vector3 quadLocalScale = new Vector3(targetRatio * screenRatio, targetRatio, 0);
 

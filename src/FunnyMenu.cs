@@ -29,7 +29,7 @@ public class FunnyMenu : MonoBehaviour {
          {
              for (int i = 0; i < w; i++)
              {
-                 objects[i, j] = (GameObject)Instantiate(oneWall, new Vector3(i - 15, 4, j - 10)+ position, Quaternion.identity);
+                 objects[i, j] = Instantiate(oneWall, new Vector3(i - 15, 4, j - 10)+ position, Quaternion.identity);
                  objects[i, j].transform.localScale = new Vector3(0.5f,0.5f,0.5f);
                  Color pixelColor = Color.black;
                  foreach (Light one in mainLights)

@@ -49,7 +49,7 @@ public class MagGenerator : MonoBehaviour {
                     size = (int) Mathf.Floor (Random.value * 3);            
                 }
                 GameObject o = Instantiate(hexes[size],offset + offsetToZero
-                                        ,Quaternion.identity) as GameObject;
+                                        ,Quaternion.identity);
                 o.name = "HEX["+j+","+i+"]";
                 randomColors(o,j,i);
                 hexObjects[j,i] = new HEX_CLASS(size,o);
@@ -123,11 +123,11 @@ public class MagGenerator : MonoBehaviour {
         int bottom = (int)UVtoPixel(bounds.right - bounds.left).x;
 
         int height = (int)UVtoPixel(bounds.topLeft - bounds.bottomLeft).y;
-        float loop = ((float)bottom - (float)top) / (float) height;
+        float loop = ((float)bottom - top) / height;
         Vector2 pixelPos = UVtoPixel(bounds.topLeft);
         Vector2 pixelPosDown = UVtoPixel(bounds.bottomLeft);
 
-        for (int i = (int)(-1); 
+        for (int i = -1; 
             i < height / 2f + 2; i++) {
             int length = Mathf.RoundToInt(top + 2*loop*i);
             int offsetX = Mathf.RoundToInt(pixelPos.x - loop * i);
@@ -305,8 +305,8 @@ public class MagGenerator : MonoBehaviour {
     // Bresenham line algorithm
     void DrawLine(Texture2D tex, int x0, int y0, int x1, int y1, Color col)
     {
-        int dy = (int)(y1-y0);
-        int dx = (int)(x1-x0);
+        int dy = y1-y0;
+        int dx = x1-x0;
         int stepx, stepy;
 
         if (dy < 0) {dy = -dy; stepy = -1;}

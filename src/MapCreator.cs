@@ -200,19 +200,19 @@ public class MapCreator : MonoBehaviour {
 
         if(m.showSurprise)
         {
-            RoadItem r = (RoadItem)Instantiate(road, poz, Quaternion.identity);
+            RoadItem r = Instantiate(road, poz, Quaternion.identity);
 
             TreasureItem t = null;
 
             if(m.child_right == null)
             {
                 r.setupRoad(doneMap, RoadItem.ROAD_DIRECTION.left);
-                t = (TreasureItem)Instantiate(surpriseItem, poz - Vector3.right *6f, Quaternion.identity);
+                t = Instantiate(surpriseItem, poz - Vector3.right *6f, Quaternion.identity);
             }
             else
             {
                 r.setupRoad(doneMap, RoadItem.ROAD_DIRECTION.right);
-                t = (TreasureItem)Instantiate(surpriseItem, poz + Vector3.right *6f, Quaternion.identity);
+                t = Instantiate(surpriseItem, poz + Vector3.right *6f, Quaternion.identity);
             }
 
             if(t != null)
@@ -226,7 +226,7 @@ public class MapCreator : MonoBehaviour {
 
         if(m.limitToContinue>0)
         {
-            gateObject = (GateItem)Instantiate(gateItem, poz + Vector3.right *6f, Quaternion.identity);
+            gateObject = Instantiate(gateItem, poz + Vector3.right *6f, Quaternion.identity);
             gateObject.setupGate( m.limitToContinue, doneMap, m.mapID);
 
             if(SceneParams.allCollectedCoins < m.limitToContinue)
@@ -241,7 +241,7 @@ public class MapCreator : MonoBehaviour {
         Vector3 pathPoz = Vector3.zero;
         if(m.child_up != null)
         {
-            RoadItem r = (RoadItem)Instantiate(road, poz, Quaternion.identity);
+            RoadItem r = Instantiate(road, poz, Quaternion.identity);
             r.setupRoad(doneMap, RoadItem.ROAD_DIRECTION.up);
 
             if(m.child_up.pathToFinish)
@@ -257,7 +257,7 @@ public class MapCreator : MonoBehaviour {
         if(m.child_down != null)
         {
 
-            RoadItem r = (RoadItem)Instantiate(road, poz, Quaternion.identity);
+            RoadItem r = Instantiate(road, poz, Quaternion.identity);
             r.setupRoad(doneMap, RoadItem.ROAD_DIRECTION.down);
 
             if(m.child_down.pathToFinish)
@@ -278,7 +278,7 @@ public class MapCreator : MonoBehaviour {
                 poz -= Vector3.right *6f;
             }
 
-            RoadItem r = (RoadItem)Instantiate(road, poz, Quaternion.identity);
+            RoadItem r = Instantiate(road, poz, Quaternion.identity);
             r.setupRoad(doneMap, RoadItem.ROAD_DIRECTION.left);
 
             if(m.child_left.pathToFinish)
@@ -305,7 +305,7 @@ public class MapCreator : MonoBehaviour {
 
             if(!skipRoad)
             {
-                RoadItem r = (RoadItem)Instantiate(road, poz, Quaternion.identity);
+                RoadItem r = Instantiate(road, poz, Quaternion.identity);
                 r.setupRoad(doneMap, RoadItem.ROAD_DIRECTION.right);
             }
 

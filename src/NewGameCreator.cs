@@ -129,7 +129,7 @@ public class NewGameCreator : MonoBehaviour {
 
     public Vector3 GenerateLevel(NewMapData mapData)
     {
-        NewMapData data = (NewMapData)Instantiate(mapData);
+        NewMapData data = Instantiate(mapData);
 
         data.transform.position = Vector3.zero;
 
@@ -175,7 +175,7 @@ public class NewGameCreator : MonoBehaviour {
 
             GameObject gbCreated = null;
             
-            gbCreated = (GameObject)Instantiate(selectedTile, poz, Quaternion.identity);
+            gbCreated = Instantiate(selectedTile, poz, Quaternion.identity);
 
             if(data.tileData[i].type == TILE_TYPE.COIN)
             {

@@ -247,12 +247,12 @@ public class Player : MonoBehaviour
 	{
 		if (explosion)
 		{
-			explosionInst = GameObject.Instantiate(explosion, cTransform.position, cTransform.rotation) as GameObject;
+			explosionInst = GameObject.Instantiate(explosion, cTransform.position, cTransform.rotation);
 			explosionInst.SetActive(false);
 		}
 		if (explosionWater)
 		{
-			explosionWaterInst = GameObject.Instantiate(explosionWater, cTransform.position, cTransform.rotation) as GameObject;
+			explosionWaterInst = GameObject.Instantiate(explosionWater, cTransform.position, cTransform.rotation);
 			explosionWaterInst.SetActive(false);
 		}
 	}

@@ -75,7 +75,7 @@ public class ScrollingCamera : MonoBehaviour {
             if (Input.GetMouseButtonDown (0)) 
             {
                 isDown =true;
-                startPoz = (Vector2)Input.mousePosition;
+                startPoz = Input.mousePosition;
                 transformStartPoz = poz;
 
                 scrollPoz = new List<SCROLL_DATA>();

@@ -42,7 +42,7 @@ public class Spawner : MonoBehaviour {
 
 	public void doSpawn ()
 	{
-		activeCar = (Player) Instantiate (prefab, transform.position + Vector3.up * 0.5f, Quaternion.Euler(0,direction,0));
+		activeCar = Instantiate (prefab, transform.position + Vector3.up * 0.5f, Quaternion.Euler(0,direction,0));
 		activeCar.isDriving = false;
 		mainCam.playerTransform = activeCar.transform;
 	}

@@ -78,31 +78,30 @@ public class FastJoiner {
 				
 				if (!have) {
 					// Remove index i
-					int index = i;
 					
 					// M
 					List<Vector3> vertices = new List<Vector3>(v);
-					vertices.RemoveAt(index);
+					vertices.RemoveAt(i);
 					v = vertices.ToArray();
 					
 					// U
 					List<Vector2> uus = new List<Vector2>(u);
-					uus.RemoveAt(index);
+					uus.RemoveAt(i);
 					u = uus.ToArray();
 					
 					// N
 					List<Vector3> normi = new List<Vector3>(n);
-					normi.RemoveAt(index);
+					normi.RemoveAt(i);
 					n = normi.ToArray();
 					
 					// Update triangles
 					List<int> newTriangles = new List<int>();
 					
 					for (int j = 0; j < t.Length; j ++) {
-						if (t[j] < index) {
+						if (t[j] < i) {
 							newTriangles.Add(t[j]);
 						}else 
-						if (t[j] > index) {
+						if (t[j] > i) {
 							newTriangles.Add(t[j] - 1);
 						}
 					}

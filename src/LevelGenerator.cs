@@ -57,8 +57,7 @@ public class LevelGenerator : MonoBehaviour
     public GameObject GenerateLevel(int level)
     {
         EraseLevel();
-        int _level = level;
-        if (_level >= levelData.Length)
+        if (level >= levelData.Length)
         {
             return null;
         }
@@ -66,8 +65,8 @@ public class LevelGenerator : MonoBehaviour
         mapTemp = new GameObject("TEMP_" + level).GetComponent<Transform>();
         mapTileList = new List<GameObject>();
 
-        int width = levelData[_level].image.width / levelZoom;
-        int height = levelData[_level].image.height / levelZoom;
+        int width = levelData[level].image.width / levelZoom;
+        int height = levelData[level].image.height / levelZoom;
         bool [,] groundArea = new bool[width,height];
         // Create Map Data;
         MapData mapData = mapRoot.gameObject.AddComponent<MapData>();
@@ -78,7 +77,7 @@ public class LevelGenerator : MonoBehaviour
 
         for (int j=0; j < height; j++) {
             for (int i = 0; i < width; i++) {
-                Color[] cols = getColorData(i, j, levelData[_level].image);
+                Color[] cols = getColorData(i, j, levelData[level].image);
                 groundArea[i,j] = true;
 
                 foreach (Color c in cols) {

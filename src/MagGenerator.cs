@@ -244,13 +244,8 @@ public class MagGenerator : MonoBehaviour {
         List<Vector2> bottom = new List<Vector2>();
         BOUNDS bounds = new BOUNDS ();
 
-        BOUNDS b1 = bounds;
-        BOUNDS b2 = bounds;
-        BOUNDS b3 = bounds;
-        BOUNDS b4 = bounds;
-        BOUNDS b5 = bounds;
-        bounds.bottomRight = b1.left = b2.right = b3.topLeft = b4.topRight =
-            b5.bottomLeft = uvs[0];
+        bounds.bottomRight = bounds.left = bounds.right = bounds.topLeft = bounds.topRight =
+            bounds.bottomLeft = uvs[0];
         top.Add(uvs[0]);
         bottom.Add(uvs[0]);
 

@@ -315,12 +315,11 @@ public class Player : MonoBehaviour
 		float moveSpeedStart = moveSpeed;
 		do
 		{
-			float turn = turnSpeed;
 			if (Input.GetMouseButton(0) && !fallingDown)
 			{
 				if (Input.mousePosition.y < Screen.height * 0.85f)
 				{
-					cTransform.Rotate(Vector3.up * turn * Time.fixedDeltaTime, Space.World);
+					cTransform.Rotate(Vector3.up * turnSpeed * Time.fixedDeltaTime, Space.World);
 					playerAudio.pitch = Mathf.Clamp(playerAudio.pitch - Time.fixedDeltaTime * 2, pitchMin, pitchMax);
 				}
 			}

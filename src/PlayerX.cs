@@ -79,18 +79,15 @@ public class PlayerX : MonoBehaviour {
 			return;
 		}
 
-		float moveUnitsPerSecond = moveSpeed;
-		float turnSpeedThisFrame = turnSpeed;
-
         if (inJump)
         {
             return;
         }
 
 		if (Input.GetKey(KeyCode.RightArrow) || Input.GetMouseButton(0)) {
-			cTransform.Rotate(Vector3.up * turnSpeedThisFrame * Time.deltaTime);
+			cTransform.Rotate(Vector3.up * turnSpeed * Time.deltaTime);
 		}
-        cTransform.Translate(0f, 0f, moveUnitsPerSecond * Time.deltaTime);
+        cTransform.Translate(0f, 0f, moveSpeed * Time.deltaTime);
 	}
     IEnumerator jumpCorutine(Vector3[] points, Vector3 startPoint)
     {

@@ -19,12 +19,11 @@ public class jump : MonoBehaviour {
 		Gizmos.color = Color.blue;
 
 		Vector2 forward = new Vector2(this.transform.forward.x, this.transform.forward.z);
-		Vector2 backnard = new Vector2(Vector2.up.x, Vector2.up.y);
 		
 		// The angle alone runs from 0 to 180. The cross product's z equals forward.x, so facing -x
 		// gives 90, which becomes 270, and Euler 270 turns +z into -x.
-		float angle = Vector2.Angle(forward, backnard);
-		if (Vector3.Cross(forward, backnard).z < 0)
+		float angle = Vector2.Angle(forward, Vector2.up);
+		if (Vector3.Cross(forward, Vector2.up).z < 0)
 		{
 			angle = 360 - angle;
 		}

@@ -48,13 +48,13 @@ public class DialogAds : DialogExitImplementation, MonoDialog {
                 // leaves t as it was.
                 switch (item.id)
                 {
-                    case 0:
+                    case POWERUP.MAGNET:
                         t = TREASURE_ITEMS.MAGNET;
                         break;
-                    case 2:
+                    case POWERUP.SLOWMOTION:
                         t = TREASURE_ITEMS.SLOW_MOTION;
                         break;
-                    case 1:
+                    case POWERUP.SHIELD:
                         t = TREASURE_ITEMS.SHIELD;
                         break;
                 }

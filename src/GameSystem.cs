@@ -174,7 +174,7 @@ private int ItWasGameOver = 0;
 
 			movingCamera.udpdateCamera = true;
 					
-			if(currentMap.mapID.Equals(Constants.MAP_WITH_MAGNET) && !PrefsHelper.wasTutorialDone() && PowerupLoader.LoadPowerupData(0).count > 0) {		
+			if(currentMap.mapID.Equals(Constants.MAP_WITH_MAGNET) && !PrefsHelper.wasTutorialDone() && PowerupLoader.LoadPowerupData(POWERUP.MAGNET).count > 0) {		
 				tutorialInstance = Instantiate(tutorialPowerup);
 			} else {
 				GameOver();
@@ -186,11 +186,11 @@ private int ItWasGameOver = 0;
 	private IEnumerator gameOverCorutine(float sleepTime) {
 		if(ItWasGameOver == 1) {
 			if(SceneParams.currentMap.mapID.Equals(Constants.MAP_WITH_SLOWMO) && !PrefsHelper.wasTutorialSlowMotionDone()) {
-				if(PowerupLoader.LoadPowerupData(2).count > 0) {
+				if(PowerupLoader.LoadPowerupData(POWERUP.SLOWMOTION).count > 0) {
 					tutorialInstanceSlowMo = Instantiate(tutorialPowerupSlowMo);
 					yield break;
 				}
-			} else if(SceneParams.currentMap.mapID.Equals(Constants.MAP_WITH_SHIELD) && !PrefsHelper.wasTutorialShieldDone() && PowerupLoader.LoadPowerupData(1).count > 0) {
+			} else if(SceneParams.currentMap.mapID.Equals(Constants.MAP_WITH_SHIELD) && !PrefsHelper.wasTutorialShieldDone() && PowerupLoader.LoadPowerupData(POWERUP.SHIELD).count > 0) {
 				tutorialInstanceShield  = Instantiate(tutorialPowerupShield);
 				yield break;
 			}

@@ -94,8 +94,8 @@ public class MagGenerator : MonoBehaviour {
     }
 
     void drawShadows(int LEVEL) {
-        for(int i = 0; i < 10; i++) {
-            for (int j = 0; j < 10; j++) {
+        for(int i = 0; i < COUNT_X; i++) {
+            for (int j = 0; j < COUNT_Y; j++) {
                 if (hexObjects[j,i].size <= LEVEL)
                     continue;
                 BOUNDS bounds = getUVBounds(hexObjects[j,i].o.GetComponent<MeshFilter>().mesh.uv);

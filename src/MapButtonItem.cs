@@ -116,7 +116,7 @@ public class MapButtonItem : MonoBehaviour, ClickableObject
     {
         if (!isEnabled)
             return;
-		SoundSystem.instance.playSound(0);
+		SoundSystem.instance.playSound(SoundEffectName.BUTTON);
 
         float fixedPos = transform.position.x;
         if (transform.position.z < -5)

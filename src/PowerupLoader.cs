@@ -1,25 +1,25 @@
 public class PowerupLoader {
 	public static PowerUpItem LoadPowerupData(int id) {
 		switch (id) {
-			case 0:
+			case POWERUP.MAGNET:
 			{
 				PowerUpItem item = new PowerUpItem(id, "Magnet", "Magnet something...");
 				item.LoadData();
 				return item;
 			}
-			case 2:
+			case POWERUP.SLOWMOTION:
 			{
 				PowerUpItem item = new PowerUpItem(id, "Slow motion", "Slow motion something...");
 				item.LoadData();
 				return item;
 			}
-			case 1:
+			case POWERUP.SHIELD:
 			{
 				PowerUpItem item = new PowerUpItem(id, "Shield", "Shield your car...");
 				item.LoadData();
 				return item;
 			}
-			case 3:
+			case POWERUP.KEY:
 			{
 				PowerUpItem item = new PowerUpItem(id, "Key", "Open gate");
 				item.LoadData();
@@ -31,8 +31,8 @@ public class PowerupLoader {
 	}
 
 	public static PowerUpItem[] LoadAllPowerupData() {
-		PowerUpItem[] items = new PowerUpItem[4];
-		for (int i = 0; i < 4; i++) {
+		PowerUpItem[] items = new PowerUpItem[POWERUP.COUNT];
+		for (int i = 0; i < POWERUP.COUNT; i++) {
 			items[i] = LoadPowerupData(i);
 		}
 

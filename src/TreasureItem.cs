@@ -77,17 +77,17 @@ public class TreasureItem : MonoBehaviour, ClickableObject
         switch (itemToSave)
         {
             case TREASURE_ITEMS.MAGNET:
-                newPowerupItem = PowerupLoader.LoadPowerupData(0);
+                newPowerupItem = PowerupLoader.LoadPowerupData(POWERUP.MAGNET);
                 newPowerupItem.count++;
                 newPowerupItem.SaveData();
                 break;
             case TREASURE_ITEMS.SLOW_MOTION:
-                newPowerupItem = PowerupLoader.LoadPowerupData(2);
+                newPowerupItem = PowerupLoader.LoadPowerupData(POWERUP.SLOWMOTION);
                 newPowerupItem.count++;
                 newPowerupItem.SaveData();
                 break;
             case TREASURE_ITEMS.SHIELD:
-                newPowerupItem = PowerupLoader.LoadPowerupData(1);
+                newPowerupItem = PowerupLoader.LoadPowerupData(POWERUP.SHIELD);
                 newPowerupItem.count++;
                 newPowerupItem.SaveData();
                 break;

@@ -325,17 +325,17 @@ public class TriangleDimensions
 }
 
 /// <summary>
-/// Inclusive corner cells; the constructor's second argument becomes bottomRight.
+/// Inclusive corner cells.
 /// </summary>
 public class BoxDimensions
 {
     public IntVector2 topLeft;
     public IntVector2 bottomRight;
 
-    public BoxDimensions(IntVector2 topLeft, IntVector2 bottomBack)
+    public BoxDimensions(IntVector2 topLeft, IntVector2 bottomRight)
     {
         this.topLeft = topLeft;
-        this.bottomRight = bottomBack;
+        this.bottomRight = bottomRight;
     }
 
     public override string ToString()

@@ -79,7 +79,7 @@ public class GameSystem : MonoBehaviour {
 		} else if(currentMap.mapID.Equals(Constants.MAP_2)) {
 			GameObject.Instantiate(tutorialTwo);
 		} else {
-			StartCoroutine(cameraStartAnimation_v2(startPoz));
+			StartCoroutine(cameraStartAnimation(startPoz));
 		}
 
 		var ground = GameObject.FindObjectOfType<NewMapData>().transform.Find("GROUND").GetComponent<MeshRenderer>().sharedMaterial;
@@ -100,19 +100,19 @@ public class GameSystem : MonoBehaviour {
 		}
 	}
 	
-private int ItWasGameOver = 0;
+private int gameOverCount = 0;
 	
 	public void GameOver() {
 		StartCoroutine(gameOverCorutine(1f));
-		ItWasGameOver += 1;
-		if(ItWasGameOver >= 10) {
-		      	Firebase.Analytics.FirebaseAnalytics.LogEvent("GAME_OVER", "MAP_" + currentMap.mapID +"", ItWasGameOver);
-			ItWasGameOver = 0;
+		gameOverCount += 1;
+		if(gameOverCount >= 10) {
+		      	Firebase.Analytics.FirebaseAnalytics.LogEvent("GAME_OVER", "MAP_" + currentMap.mapID +"", gameOverCount);
+			gameOverCount = 0;
 		}
 	}
 	
 	public void doTutorialDone() {
-		StartCoroutine(cameraStartAnimation_v2(startPoz));	
+		StartCoroutine(cameraStartAnimation(startPoz));	
 	}
 	
 	private bool canContinue = false;
@@ -132,7 +132,7 @@ private int ItWasGameOver = 0;
 			return Quaternion.Lerp(start, end, value * value * (3.0f - 2.0f * value));
 		}
 		
-		private IEnumerator cameraStartAnimation_v2(Vector3 spawnPoz) {
+		private IEnumerator cameraStartAnimation(Vector3 spawnPoz) {
 			movingCamera.udpdateCamera = false;
 			float oldHeight = 25;
 			movingCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -184,7 +184,7 @@ private int ItWasGameOver = 0;
 		
 		
 	private IEnumerator gameOverCorutine(float sleepTime) {
-		if(ItWasGameOver == 1) {
+		if(gameOverCount == 1) {
 			if(SceneParams.currentMap.mapID.Equals(Constants.MAP_WITH_SLOWMO) && !PrefsHelper.wasTutorialSlowMotionDone()) {
 				if(PowerupLoader.LoadPowerupData(POWERUP.SLOWMOTION).count > 0) {
 					tutorialInstanceSlowMo = Instantiate(tutorialPowerupSlowMo);
@@ -227,7 +227,7 @@ private int ItWasGameOver = 0;
 		collectedCoins = 0;
 		StopAllCoroutines();
 		buttonTapToContinue.SetActive(true);
-		StartCoroutine(cameraStartAnimation_v2(startPoz));
+		StartCoroutine(cameraStartAnimation(startPoz));
 	}
 	
 		

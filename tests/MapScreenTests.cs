@@ -349,7 +349,7 @@ public class MapScreenTests : SceneTest
 		Assert.Null(Find("block(Clone)"));
 	}
 
-	// Issue 13: back on the map after 10 s with more than 15 stars, the interstitial shows, then not within 6 minutes.
+	// Back on the map after 10 s with more than 15 stars, the interstitial shows, then not within 6 minutes.
 	[Fact]
 	public void Interstitial()
 	{
@@ -369,7 +369,7 @@ public class MapScreenTests : SceneTest
 		Assert.True(ChartboostSDK.CBExternal.hasInterstitial(ChartboostSDK.CBLocation.HomeScreen));
 	}
 
-	// Issue 10: a finished map keeps its best stars and its first finish time after the scenes load again.
+	// A finished map keeps its best stars and its first finish time after the scenes load again.
 	[Fact]
 	public void ProgressIsKept()
 	{
